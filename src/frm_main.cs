@@ -101,7 +101,7 @@ namespace HighLoader
 
             //Version prüfen
             WebClient client = new WebClient();
-            Uri uri = new Uri("https://updates.example/loader/-/raw/master/VERSION" + "?ve=" + ver);
+            Uri uri = new Uri(Properties.Settings.Default.updateurl + "?ve=" + ver);
             client.DownloadStringCompleted += checkVersion;
             client.DownloadStringAsync(uri);
 
@@ -259,7 +259,7 @@ namespace HighLoader
                 {
                     // A row becomes "Bereit" only if the code is 0 and name, download and size are
                     // all present. Anything else marks the row with the error text.
-                    if ((int)_object["code"] == 0 && _object["name"] != null && _object["download"] != null && _object["size"] != null)
+                    if ((int?)_object["code"] == 0 && _object["name"] != null && _object["download"] != null && _object["size"] != null)
                     {
                         string filesize = _object["size"].ToString();
                         try

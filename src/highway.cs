@@ -51,7 +51,7 @@ namespace HighLoader
             String post = "user=" + Uri.EscapeDataString(User ?? "") + "&pass=" + Uri.EscapeDataString(Pass ?? "");
             try
             {
-                JObject temp = JObject.Parse(httprequest("https://high-way.me/apiV2.php?login&user", post));
+                JObject temp = JObject.Parse(httprequest(Properties.Settings.Default.serviceurl + "apiV2.php?login&user", post));
                 if ((int)temp["code"] != 0)
                 {
                     MessageBox.Show("Benutzername oder Passwort fehlerhaft.", "Fehler beim Login", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -91,14 +91,14 @@ namespace HighLoader
                 }
                 try
                 {
-                    referenz = JObject.Parse(httprequest("https://high-way.me/load.php?json&link=" + Uri.EscapeDataString(link), ""));
+                    referenz = JObject.Parse(httprequest(Properties.Settings.Default.serviceurl + "load.php?json&link=" + Uri.EscapeDataString(link), ""));
                     // Codes 2 and 5 are treated as an expired session: sign in again with the
                     // stored credentials, then repeat the same request once. A second failure is
                     // returned as is, with no further retry.
                     if (((int)referenz["code"] == 2) || ((int)referenz["code"] == 5))
                     {
                         login();
-                        referenz = JObject.Parse(httprequest("https://high-way.me/load.php?json&link=" + Uri.EscapeDataString(link), ""));
+                        referenz = JObject.Parse(httprequest(Properties.Settings.Default.serviceurl + "load.php?json&link=" + Uri.EscapeDataString(link), ""));
                     }
                 }
                 catch (Exception e)
@@ -167,8 +167,11 @@ namespace HighLoader
                 }
             }
             System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)httpwebrequest.GetResponse();
-            StreamReader sr = new System.IO.StreamReader(response.GetResponseStream());
-            return sr.ReadToEnd();
+            // The reader closes the response, which frees the connection for the next request.
+            using (StreamReader sr = new System.IO.StreamReader(response.GetResponseStream()))
+            {
+                return sr.ReadToEnd();
+            }
         }
 
         public Boolean isloggedin()
@@ -194,20 +197,20 @@ namespace HighLoader
             var endungen = "";
             if (Datei.ToLower().EndsWith(".dlc"))
             {
-                endungen = "https://high-way.me/decrypt/dlc";
+                endungen = Properties.Settings.Default.serviceurl + "decrypt/dlc";
             }
             else if (Datei.ToLower().EndsWith(".ccf"))
             {
-                endungen = "https://high-way.me/decrypt/ccf";
+                endungen = Properties.Settings.Default.serviceurl + "decrypt/ccf";
             }
             else if (Datei.ToLower().EndsWith(".rsdf"))
             {
-                endungen = "https://high-way.me/decrypt/rsdf";
+                endungen = Properties.Settings.Default.serviceurl + "decrypt/rsdf";
             }
 
             // Only .dlc, .ccf and .rsdf set a decrypt URL. A .txt file is read locally, and any
             // other extension returns an empty list.
-            if (endungen.StartsWith("https://high-way.me/") == false)
+            if (endungen.StartsWith(Properties.Settings.Default.serviceurl) == false)
             {
                 if (Datei.ToLower().EndsWith(".txt"))
                 {
@@ -245,7 +248,7 @@ namespace HighLoader
                     var req = (HttpWebRequest)WebRequest.Create(endungen);
                     HttpWebResponse resp = null;
 
-                    req.Referer = "https://high-way.me/decrypt/";
+                    req.Referer = Properties.Settings.Default.serviceurl + "decrypt/";
                     req.ContentType = "multipart/form-data; boundary=" + boundary;
                     req.UserAgent = "HIGHLoader";
                     // The declared length must equal the header, the file bytes and the closing

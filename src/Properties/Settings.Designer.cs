@@ -132,5 +132,23 @@ namespace HighLoader.Properties {
                 this["WindowPosition"] = value;
             }
         }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://high-way.me/")]
+        public string serviceurl {
+            get {
+                return ((string)(this["serviceurl"]));
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://updates.example/loader/-/raw/master/VERSION")]
+        public string updateurl {
+            get {
+                return ((string)(this["updateurl"]));
+            }
+        }
     }
 }
