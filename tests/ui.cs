@@ -38,21 +38,27 @@ namespace HighLoader.Tests
         /// <summary>A fresh stand-in service, with the settings pointed at it and a clean state.</summary>
         public static service service(int rate = 0, int cache = 0, string version = null)
         {
+            // As under Application.Run: the workers report back on this thread.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             var s = new service(port, "demo", "geheim", files, rate, cache, version);
             s.start();
-            Properties.Settings.Default.Reset();
-            Properties.Settings.Default["serviceurl"] = s.url;
-            Properties.Settings.Default["updateurl"] = s.url + "VERSION";
+            var settings = Properties.Settings.Default;
+            settings.links = "";
+            settings.cnl = settings.savelogin = false;
+            settings.user = settings.pass = "";
+            settings.maxdonwl = 2;
+            settings["serviceurl"] = s.url;
+            settings["updateurl"] = s.url + "VERSION";
             if (Directory.Exists(downloads))
             {
                 Directory.Delete(downloads, true);
             }
             Directory.CreateDirectory(downloads);
-            Properties.Settings.Default.downloadpfad = downloads;
+            settings.downloadpfad = downloads;
             return s;
         }
 
@@ -62,7 +68,8 @@ namespace HighLoader.Tests
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (which == null || which(f)));
+                // A tick already queued may still come after Dispose: the action runs once.
+                T form = timer.Enabled ? Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (which == null || which(f))) : null;
                 if (form != null)
                 {
                     timer.Dispose();
