@@ -341,7 +341,12 @@ namespace HighLoader
         }
         private void generatelinks_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            //runworkerasync kann hier nicht verwendet werden da der Thread noch nicht beendet ist sondern auf completedhandler wartet
+            // A link queued while this worker found the queue empty and was ending would wait
+            // for the next Addlink. The worker is no longer busy here, so it starts again.
+            if (hw.linkliste.Count != 0)
+            {
+                (sender as BackgroundWorker).RunWorkerAsync();
+            }
         }
 
         private void btc_startstop_Click(object sender, EventArgs e)

@@ -115,8 +115,10 @@ namespace HighLoader.Tests
         {
             using (ui.service(version: "15"))
             {
-                var message = ui.messagebox("Neue Version vorhanden", DialogResult.No);
-                var main = ui.start();
+                // The answer comes while the sign-in dialog is open; the user answers it first.
+                var main = new frm_main();
+                var message = ui.messagebox("Neue Version vorhanden", DialogResult.No, () => ui.on<frm_login>(form => ui.login(form, "demo", "geheim")));
+                main.Show();
                 Assert.Contains("Verfügbar: 1.5", message());
                 main.Close();
             }

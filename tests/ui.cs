@@ -79,14 +79,15 @@ namespace HighLoader.Tests
             timer.Start();
         }
 
-        /// <summary>Answers the next message box whose caption is given, and returns its text.</summary>
-        public static Func<string> messagebox(string caption, DialogResult answer = DialogResult.OK)
+        /// <summary>Answers the next message box whose caption is given, then does what follows; returns its text.</summary>
+        public static Func<string> messagebox(string caption, DialogResult answer = DialogResult.OK, Action then = null)
         {
             string text = null;
             on<Form>(box =>
             {
                 text = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
                 box.DialogResult = answer;
+                then?.Invoke();
             }, box => box.GetType().Name == "MessageBoxForm" && box.Text == caption);
             return () => { until(() => text != null); return text; };
         }
