@@ -467,8 +467,9 @@ namespace HighLoader
                         downloadlinks.Rows[i].Cells[dgstatus].Value = "Fehler: Ungültiger Dateiname";
                         break;
                     }
-                    // Takes the first slot whose downloadstart flag is false.
-                    int wcs = 0;
+                    // Takes the first slot whose downloadstart flag is false. While every slot is
+                    // still busy the row waits, and the completion that frees a slot starts it.
+                    int wcs = -1;
                     for (int k = 0; k < downloadstart.Length; k++)
                     {
                         if (!downloadstart[k])
@@ -476,6 +477,10 @@ namespace HighLoader
                             wcs = k;
                             break;
                         }
+                    }
+                    if (wcs == -1)
+                    {
+                        break;
                     }
                     // The slot is stored in the dl_id column so that deleterow and resetrow can
                     // cancel this exact WebClient.
@@ -620,6 +625,7 @@ namespace HighLoader
                         if (ex != null && ex.Response != null && ex.Response.ContentType.Contains("json"))
                         {
                             var json = new StreamReader(ex.Response.GetResponseStream()).ReadToEnd();
+                            ex.Response.Close();
                             JObject jsonObj = JObject.Parse(json);
                             downloadlinks.Rows[row].Cells[dgstatus].Value = "Caching: " + jsonObj["for_jd"];
                             downloadlinks.Rows[row].Cells[dgsleep].Value = (UnixTimeNow() + Convert.ToInt64(jsonObj["retry_in_seconds"])).ToString();
@@ -653,7 +659,8 @@ namespace HighLoader
                         //prüfe zuerst ob es geht
                         for (int i = 0; i < downloadlinks.Rows.Count; i++)
                         {
-                            if (downloadlinks.Rows[i].Cells[dgregex].Value.ToString() == regex)
+                            // A row still being checked has no group yet.
+                            if (downloadlinks.Rows[i].Cells[dgregex].Value?.ToString() == regex)
                             {
                                 //Noch eins nicht fertig geladen dann wird hier mit false beendet
                                 if (!downloadlinks.Rows[i].Cells[dgstatus].Value.ToString().StartsWith("Fertig"))
@@ -669,13 +676,16 @@ namespace HighLoader
                             //Markiere alle Teile zum Entpacken
                             for (int i = 0; i < downloadlinks.Rows.Count; i++)
                             {
-                                if (downloadlinks.Rows[i].Cells[dgregex].Value.ToString() == regex)
+                                if (downloadlinks.Rows[i].Cells[dgregex].Value?.ToString() == regex)
                                 {
                                     downloadlinks.Rows[i].Cells[dgentpackt].Value = "do";
                                     downloadlinks.Rows[i].Cells[dgstatus].Value = "Entpacken...";
-                                    // This keeps the name of the last matching row in grid order,
-                                    // and that file is passed to UnRAR.
-                                    firstrarfile = downloadlinks.Rows[i].Cells[dgname].Value.ToString();
+                                    // This keeps the name of the first matching row in grid order,
+                                    // the first part, and that file is passed to UnRAR.
+                                    if (firstrarfile == "")
+                                    {
+                                        firstrarfile = downloadlinks.Rows[i].Cells[dgname].Value.ToString();
+                                    }
                                 }
                             }
                             // UnRAR is looked up relative to the current working directory. x
@@ -989,6 +999,7 @@ namespace HighLoader
                         }
                         //markiere das rechtsgeklickte element
                         downloadlinks.Rows[dropdown_klick].Selected = true;
+                        dropdown_selected = 1;
                         downloadlinks.Update();
                     }
                     m.Show(downloadlinks, new Point(e.X, e.Y));

@@ -221,6 +221,7 @@ namespace HighLoader
                         {
                             links.Add(sr.ReadLine());
                         }
+                        sr.Close();
                     }
                     else
                     {
@@ -235,10 +236,10 @@ namespace HighLoader
                 var boundary = Path.GetRandomFileName();
                 var sb = new StringBuilder();
                 sb.AppendLine("--" + boundary);
-                sb.Append(@"Content-Disposition: form-data; name=""file""; filename=""HIGHLoaderUpload""");
+                sb.Append(@"Content-Disposition: form-data; name=""file""; ");
                 sb.AppendFormat(@"filename=""{0}""", Path.GetFileName(pfad));
                 sb.AppendLine();
-                sb.AppendLine(@"Content-Disposition: form-data; name=""data""");
+                sb.AppendLine(@"Content-Type: application/octet-stream");
                 sb.AppendLine();
                 byte[] array = Encoding.UTF8.GetBytes(sb.ToString());
                 byte[] endarray = Encoding.ASCII.GetBytes("\r\n" + "--" + boundary + "--" + "\r\n");
@@ -267,12 +268,14 @@ namespace HighLoader
                     StreamReader reader = new StreamReader(stream);
 
                     var get_links = reader.ReadToEnd();
+                    reader.Close();
                     // The service reply is split on '\n' only, so a trailing newline gives a final
                     // empty entry, and any '\r' stays on the links.
                     links = new List<string>(get_links.Split(new string[] { "\n" }, StringSplitOptions.None));
                 }
                 catch (Exception e)
                 {
+                    (e as WebException)?.Response?.Close();
                     MessageBox.Show("Fehler bei decrypten des Containers.\r\n" + e.Message);
                 }
             }

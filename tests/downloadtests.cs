@@ -1,6 +1,10 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -56,6 +60,34 @@ namespace HighLoader.Tests
         }
 
         [Fact]
+        public void deleted_running_download_frees_its_slot_before_the_next_row_takes_it()
+        {
+            for (int i = 1; i <= 5; i++)
+            {
+                File.WriteAllBytes(Path.Combine(ui.files, "c" + i + ".bin"), new byte[100000]);
+            }
+            using (ui.service(rate: 10000))
+            {
+                var main = ui.start();
+                ((NumericUpDown)main.Controls["nummaxdownloads"]).Value = 4;
+                ui.add(main, Enumerable.Range(1, 5).Select(i => "http://files.example/c" + i + ".bin").ToArray());
+                ui.until(() => Enumerable.Range(1, 5).All(i => ui.status(main, "c" + i + ".bin") == "Bereit"));
+                ui.press(main, "btc_startstop");
+                ui.until(() => downloading(main) == 4);
+
+                // The right-click on the fourth row, then its menu item "Löschen".
+                ui.messagebox("Löschen bestätigen", DialogResult.Yes);
+                typeof(frm_main).GetField("dropdown_klick", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, 3);
+                typeof(frm_main).GetMethod("delete_click", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(main, new object[] { new MenuItem("Löschen"), EventArgs.Empty });
+                ui.until(() => ui.status(main, "c5.bin").StartsWith("Download"));
+                var slots = ui.grid(main).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[6].Value).ToList();
+                Assert.Equal(4, slots.Distinct().Count());
+                main.Close();
+            }
+        }
+
+        [Fact]
         public void cached_link_waits_then_downloads_and_missing_file_gives_error()
         {
             File.WriteAllText(Path.Combine(ui.files, "weg.bin"), "gleich weg");
@@ -81,10 +113,17 @@ namespace HighLoader.Tests
                 var main = ui.start();
                 ui.add(main, "http://files.example/x.part01.rar", "http://files.example/x.part02.rar");
                 ui.until(() => ui.status(main, "part01.rar") == "Bereit" && ui.status(main, "part02.rar") == "Bereit");
+                // A link that is still being checked when the set finishes: this service does not answer.
+                var silent = new TcpListener(IPAddress.Loopback, 0);
+                silent.Start();
+                Properties.Settings.Default["serviceurl"] = "http://" + silent.LocalEndpoint + "/";
+                ui.add(main, "http://files.example/a.bin");
                 ui.press(main, "btc_startstop");
                 ui.until(() => new[] { "part01.rar", "part02.rar" }.Any(p => ui.status(main, p) == "Fertig (Entpacken nicht möglich. Unrar.exe nicht gefunden)"));
                 Assert.Contains("Entpacken...", new[] { ui.status(main, "part01.rar"), ui.status(main, "part02.rar") });
+                Assert.Equal("Analysiere", ui.status(main, "a.bin"));
                 main.Close();
+                silent.Stop();
             }
         }
 

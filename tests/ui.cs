@@ -68,8 +68,16 @@ namespace HighLoader.Tests
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                // A tick already queued may still come after Dispose: the action runs once.
-                T form = timer.Enabled ? Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (which == null || which(f))) : null;
+                // A tick already queued may still come after Dispose: the action runs once. A
+                // message box that highway's thread opens or closes meanwhile waits for the next tick.
+                T form = null;
+                try
+                {
+                    form = timer.Enabled ? Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (which == null || which(f))) : null;
+                }
+                catch (InvalidOperationException)
+                {
+                }
                 if (form != null)
                 {
                     timer.Dispose();
