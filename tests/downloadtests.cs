@@ -99,8 +99,7 @@ namespace HighLoader.Tests
                 File.Delete(Path.Combine(ui.files, "weg.bin"));
                 ui.press(main, "btc_startstop");
                 ui.until(() => ui.status(main, "a.bin").StartsWith("Caching: Datei wird"), 30);
-                ui.until(() => ui.status(main, "a.bin") == "Fertig", 30);
-                Assert.StartsWith("Fehler: ", ui.status(main, "weg.bin"));
+                ui.until(() => ui.status(main, "a.bin") == "Fertig" && ui.status(main, "weg.bin").StartsWith("Fehler: "), 30);
                 main.Close();
             }
         }
