@@ -131,10 +131,7 @@ namespace HighLoader.Tests
                 var grid = ui.grid(main);
                 ui.until(() => ui.status(main, "a.bin") == "Bereit" && ui.status(main, "big.bin") == "Bereit");
 
-                // The right-click on the first row, then its menu item "Zurücksetzen".
-                typeof(frm_main).GetField("dropdown_klick", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, 0);
-                typeof(frm_main).GetMethod("delete_click", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(main, new object[] { new MenuItem("Zurücksetzen"), EventArgs.Empty });
+                ui.menu(main, 0, "Zurücksetzen");
                 Assert.Equal("Analysiere", ui.status(main, "a.bin"));
                 ui.until(() => ui.status(main, "a.bin") == "Bereit");
 

@@ -146,6 +146,14 @@ namespace HighLoader.Tests
             press(main, "add_list");
         }
 
+        /// <summary>Chooses an item of the right-click menu on the row given.</summary>
+        public static void menu(frm_main main, int row, string item)
+        {
+            typeof(frm_main).GetField("dropdown_klick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(main, row);
+            typeof(frm_main).GetMethod("delete_click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(main, new object[] { new MenuItem(item), EventArgs.Empty });
+        }
+
         public static DataGridView grid(frm_main main)
         {
             return (DataGridView)main.Controls["downloadlinks"];
