@@ -1,10 +1,8 @@
-using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -75,13 +73,14 @@ namespace HighLoader.Tests
                 ui.press(main, "btc_startstop");
                 ui.until(() => downloading(main) == 4);
 
-                // The right-click on the fourth row, then its menu item "Löschen".
+                // Deletes a row past the first slot whose transfer runs (the service point takes
+                // two connections at a time), so that its cancel completes at once.
+                var grid = ui.grid(main);
+                ui.until(() => Enumerable.Range(1, 3).Any(r => grid.Rows[r].Cells[2].Value.ToString().Contains("%")));
                 ui.messagebox("Löschen bestätigen", DialogResult.Yes);
-                typeof(frm_main).GetField("dropdown_klick", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, 3);
-                typeof(frm_main).GetMethod("delete_click", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(main, new object[] { new MenuItem("Löschen"), EventArgs.Empty });
+                ui.menu(main, Enumerable.Range(1, 3).First(r => grid.Rows[r].Cells[2].Value.ToString().Contains("%")), "Löschen");
                 ui.until(() => ui.status(main, "c5.bin").StartsWith("Download"));
-                var slots = ui.grid(main).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[6].Value).ToList();
+                var slots = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[6].Value).ToList();
                 Assert.Equal(4, slots.Distinct().Count());
                 main.Close();
             }
