@@ -35,7 +35,7 @@ namespace HighLoader
             this.btc_startstop = new System.Windows.Forms.Button();
             this.generatelinks = new System.ComponentModel.BackgroundWorker();
             this.nummaxdownloads = new System.Windows.Forms.NumericUpDown();
-            this.label1 = new System.Windows.Forms.Label();
+            this.lbl_maxdownloads = new System.Windows.Forms.Label();
             this.lbl_dl = new System.Windows.Forms.Label();
             this.tb_dlpfad = new System.Windows.Forms.TextBox();
             this.btn_dlpfad = new System.Windows.Forms.Button();
@@ -119,8 +119,8 @@ namespace HighLoader
             // generatelinks
             // 
             this.generatelinks.WorkerReportsProgress = true;
-            this.generatelinks.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_DoWork);
-            this.generatelinks.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.generateLinks_ProgressChanged);
+            this.generatelinks.DoWork += new System.ComponentModel.DoWorkEventHandler(this.generatelinks_DoWork);
+            this.generatelinks.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.generatelinks_ProgressChanged);
             this.generatelinks.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.generatelinks_RunWorkerCompleted);
             // 
             // nummaxdownloads
@@ -144,16 +144,16 @@ namespace HighLoader
             0,
             0,
             0});
-            this.nummaxdownloads.ValueChanged += new System.EventHandler(this.numericUpDown1_ValueChanged);
+            this.nummaxdownloads.ValueChanged += new System.EventHandler(this.nummaxdownloads_ValueChanged);
             // 
-            // label1
+            // lbl_maxdownloads
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(117, 14);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(89, 13);
-            this.label1.TabIndex = 4;
-            this.label1.Text = "Max. Downloads:";
+            this.lbl_maxdownloads.AutoSize = true;
+            this.lbl_maxdownloads.Location = new System.Drawing.Point(117, 14);
+            this.lbl_maxdownloads.Name = "lbl_maxdownloads";
+            this.lbl_maxdownloads.Size = new System.Drawing.Size(89, 13);
+            this.lbl_maxdownloads.TabIndex = 4;
+            this.lbl_maxdownloads.Text = "Max. Downloads:";
             // 
             // lbl_dl
             // 
@@ -221,7 +221,7 @@ namespace HighLoader
             this.cb_cnl.TabIndex = 14;
             this.cb_cnl.Text = "Click\'n\'Load \r\naktivieren";
             this.cb_cnl.UseVisualStyleBackColor = true;
-            this.cb_cnl.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.cb_cnl.CheckedChanged += new System.EventHandler(this.cb_cnl_CheckedChanged);
             // 
             // downloadcontext
             // 
@@ -242,15 +242,15 @@ namespace HighLoader
             // generatelinks2
             // 
             this.generatelinks2.WorkerReportsProgress = true;
-            this.generatelinks2.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_DoWork);
-            this.generatelinks2.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.generateLinks_ProgressChanged);
+            this.generatelinks2.DoWork += new System.ComponentModel.DoWorkEventHandler(this.generatelinks_DoWork);
+            this.generatelinks2.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.generatelinks_ProgressChanged);
             this.generatelinks2.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.generatelinks_RunWorkerCompleted);
             // 
             // generatelinks3
             // 
             this.generatelinks3.WorkerReportsProgress = true;
-            this.generatelinks3.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_DoWork);
-            this.generatelinks3.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.generateLinks_ProgressChanged);
+            this.generatelinks3.DoWork += new System.ComponentModel.DoWorkEventHandler(this.generatelinks_DoWork);
+            this.generatelinks3.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.generatelinks_ProgressChanged);
             this.generatelinks3.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.generatelinks_RunWorkerCompleted);
             // 
             // checkdl
@@ -365,7 +365,7 @@ namespace HighLoader
             this.Controls.Add(this.btn_dlpfad);
             this.Controls.Add(this.tb_dlpfad);
             this.Controls.Add(this.lbl_dl);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.lbl_maxdownloads);
             this.Controls.Add(this.nummaxdownloads);
             this.Controls.Add(this.btc_startstop);
             this.Controls.Add(this.downloadlinks);
@@ -393,7 +393,7 @@ namespace HighLoader
         private System.Windows.Forms.Button btc_startstop;
         private System.ComponentModel.BackgroundWorker generatelinks;
         private System.Windows.Forms.NumericUpDown nummaxdownloads;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label lbl_maxdownloads;
         private System.Windows.Forms.Label lbl_dl;
         private System.Windows.Forms.TextBox tb_dlpfad;
         private System.Windows.Forms.Button btn_dlpfad;

@@ -65,7 +65,7 @@ namespace HighLoader
 
         /// <summary>
         /// dropdown_klick is the grid row that was right-clicked, or -1 when the click hit no row.
-        /// dropdown_selected is the number of selected rows at that moment. delete_click reads both
+        /// dropdown_selected is the number of selected rows at that moment. menu_click reads both
         /// after the menu closes.
         /// </summary>
         int dropdown_klick = -1;
@@ -221,7 +221,7 @@ namespace HighLoader
         /// The worker loops until hw.generatelinks() returns an empty object. Each result is handed
         /// to the UI thread through ReportProgress, because the grid may only be changed there.
         /// </summary>
-        private void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
+        private void generatelinks_DoWork(object sender, DoWorkEventArgs e)
         {
             JObject linkinfo = new JObject();
             int i = 0;
@@ -238,7 +238,7 @@ namespace HighLoader
                 i++;
             }
         }
-        private void generateLinks_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        private void generatelinks_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             JObject _object = e.UserState as JObject;
             if (_object != null)
@@ -774,7 +774,7 @@ namespace HighLoader
             }
         }
 
-        private void numericUpDown1_ValueChanged(object sender, EventArgs e)
+        private void nummaxdownloads_ValueChanged(object sender, EventArgs e)
         {
             Properties.Settings.Default.maxdonwl = nummaxdownloads.Value;
             Properties.Settings.Default.Save();
@@ -939,7 +939,7 @@ namespace HighLoader
             }
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void cb_cnl_CheckedChanged(object sender, EventArgs e)
         {
             if (cb_cnl.Checked)
             {
@@ -969,10 +969,10 @@ namespace HighLoader
                 if (dropdown_klick >= 0)
                 {
                     ContextMenu m = new ContextMenu();
-                    MenuItem mi_delete = new MenuItem(loeschen, delete_click);
-                    // All menu items share delete_click, which tells them apart by their Text.
+                    MenuItem mi_delete = new MenuItem(loeschen, menu_click);
+                    // All menu items share menu_click, which tells them apart by their Text.
                     // That text must stay equal to the constants.
-                    MenuItem mi_reset = new MenuItem(resetlink, delete_click);
+                    MenuItem mi_reset = new MenuItem(resetlink, menu_click);
                     m.MenuItems.Add(mi_reset);
                     m.MenuItems.Add(mi_delete);
 
@@ -989,7 +989,7 @@ namespace HighLoader
                         // message.
                         if (downloadlinks.Rows[dropdown_klick].Cells[dginnermessage].Value != null)
                         {
-                            MenuItem mi_error = new MenuItem(showfehler, delete_click);
+                            MenuItem mi_error = new MenuItem(showfehler, menu_click);
                             m.MenuItems.Add(mi_error);
                         }
                         //unmarkiere alle
@@ -1007,7 +1007,7 @@ namespace HighLoader
             }
         }
 
-        private void delete_click(object sender, EventArgs e)
+        private void menu_click(object sender, EventArgs e)
         {
             MenuItem mi = (MenuItem)sender;
             if (mi.Text == loeschen)

@@ -150,7 +150,7 @@ namespace HighLoader.Tests
         public static void menu(frm_main main, int row, string item)
         {
             typeof(frm_main).GetField("dropdown_klick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(main, row);
-            typeof(frm_main).GetMethod("delete_click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            typeof(frm_main).GetMethod("menu_click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(main, new object[] { new MenuItem(item), EventArgs.Empty });
         }
 
