@@ -240,12 +240,12 @@ namespace HighLoader
         }
         private void generatelinks_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            JObject _object = e.UserState as JObject;
-            if (_object != null)
+            JObject linkinfo = e.UserState as JObject;
+            if (linkinfo != null)
             {
                 // The result is matched to its row by the original link. Results for rows deleted
                 // in the meantime are dropped.
-                string linkid = _object["linkid"].ToString();
+                string linkid = linkinfo["linkid"].ToString();
                 int row = -1;
                 for (int i = 0; i < downloadlinks.Rows.Count; i++)
                 {
@@ -259,9 +259,9 @@ namespace HighLoader
                 {
                     // A row becomes "Bereit" only if the code is 0 and name, download and size are
                     // all present. Anything else marks the row with the error text.
-                    if ((int?)_object["code"] == 0 && _object["name"] != null && _object["download"] != null && _object["size"] != null)
+                    if ((int?)linkinfo["code"] == 0 && linkinfo["name"] != null && linkinfo["download"] != null && linkinfo["size"] != null)
                     {
-                        string filesize = _object["size"].ToString();
+                        string filesize = linkinfo["size"].ToString();
                         try
                         {
                             // If the size is not a number, the raw string is shown as it came.
@@ -272,7 +272,7 @@ namespace HighLoader
                             //Hack gegen Fehler Dateigröße
                             Console.WriteLine(ex.Message);
                         }
-                        string name = _object["name"].ToString();
+                        string name = linkinfo["name"].ToString();
                         string regex = "";
                         // The regex groups the parts of a multi-part archive. For example,
                         // "movie.part01.rar" and "movie.part02.rar" both give "movie". Any other
@@ -293,23 +293,23 @@ namespace HighLoader
                         downloadlinks.Rows[row].Cells[dgstatus].Value = "Bereit";
                         downloadlinks.Rows[row].Cells[dggeschw].Value = "";
                         downloadlinks.Rows[row].Cells[dglink].Value = linkid; //originaler Link
-                        downloadlinks.Rows[row].Cells[dghwlink].Value = _object["download"].ToString(); //hw Link
+                        downloadlinks.Rows[row].Cells[dghwlink].Value = linkinfo["download"].ToString(); //hw Link
                         downloadlinks.Rows[row].Cells[dgregex].Value = regex;
                         downloadlinks.Rows[row].Cells[dgentpackt].Value = "false";
                         downloadlinks.Rows[row].Cells[dgCache].Value = "";
                         //Link im Cache
-                        if (_object["cacheStatus"] != null && _object["cacheStatus"].ToString() != "s" && _object["cacheStatus"].ToString() != "i")
+                        if (linkinfo["cacheStatus"] != null && linkinfo["cacheStatus"].ToString() != "s" && linkinfo["cacheStatus"].ToString() != "i")
                         {
                             downloadlinks.Rows[row].Cells[dgstatus].Value = "Caching: Prüfen";
                             downloadlinks.Rows[row].Cells[dgsleep].Value = (UnixTimeNow() + 10).ToString(); //10+ Sekunden warten bis erneut geprüft wird
-                            downloadlinks.Rows[row].Cells[dgCache].Value = _object["cache"];
+                            downloadlinks.Rows[row].Cells[dgCache].Value = linkinfo["cache"];
                         }
                     }
                     else
                     {
                         downloadlinks.Rows[row].Cells[dgname].Value = linkid;
                         downloadlinks.Rows[row].Cells[dgsize].Value = "";
-                        downloadlinks.Rows[row].Cells[dgstatus].Value = "Fehler: " + _object["error"];
+                        downloadlinks.Rows[row].Cells[dgstatus].Value = "Fehler: " + linkinfo["error"];
                         downloadlinks.Rows[row].Cells[dggeschw].Value = "";
                         downloadlinks.Rows[row].Cells[dglink].Value = linkid; //originaler Link
                         downloadlinks.Rows[row].Cells[dghwlink].Value = "";
@@ -524,9 +524,9 @@ namespace HighLoader
         {
             double received = double.Parse(e.BytesReceived.ToString());
             double total = double.Parse(e.TotalBytesToReceive.ToString());
-            string[] emtpy = e.UserState.ToString().Split('|');
-            int wcs = int.Parse(emtpy[0]);
-            string linkid = emtpy[1];
+            string[] userstate = e.UserState.ToString().Split('|');
+            int wcs = int.Parse(userstate[0]);
+            string linkid = userstate[1];
 
             int row = -1;
             for (int i = 0; i < downloadlinks.Rows.Count; i++)
@@ -548,32 +548,31 @@ namespace HighLoader
                 else if (stopwatch[wcs].ElapsedMilliseconds > 1000)
                 {
                     stopwatch[wcs].Stop();
-                    // This value is kbit/s, despite the name bps. For example, 250,000 bytes in 1
-                    // second gives 250,000 / 1000 / 1 * 8 = 2000, which is shown as "2 Mbit/s"
-                    // because it is 1100 or more.
-                    double bps = ((received - lastbyte[wcs]) / 1000d / (stopwatch[wcs].ElapsedMilliseconds / 1000d)) * 8;
+                    // For example, 250,000 bytes in 1 second gives 250,000 / 1000 / 1 * 8 = 2000
+                    // kbit/s, which is shown as "2 Mbit/s" because it is 1100 or more.
+                    double kbps = ((received - lastbyte[wcs]) / 1000d / (stopwatch[wcs].ElapsedMilliseconds / 1000d)) * 8;
                     double sek = -1;
                     try
                     {
                         // Remaining bytes * 8 / 1024 gives kbit, and dividing by kbit/s gives
                         // seconds. sek stays -1 if this throws, and -1 is shown as "∞".
-                        sek = ((e.TotalBytesToReceive - e.BytesReceived) * 8 / 1024) / bps;
+                        sek = ((e.TotalBytesToReceive - e.BytesReceived) * 8 / 1024) / kbps;
                     }
                     catch (Exception ex)
                     {
                         Console.WriteLine(ex.Message);
                         MessageBox.Show(ex.Message);
                     }
-                    bandbreite[wcs] = bps;
-                    if (bps < 1100)
+                    bandbreite[wcs] = kbps;
+                    if (kbps < 1100)
                     {
-                        downloadlinks.Rows[row].Cells[dggeschw].Value = Math.Round(bps) + " Kbit/s";
+                        downloadlinks.Rows[row].Cells[dggeschw].Value = Math.Round(kbps) + " Kbit/s";
                     }
                     else
                     {
-                        downloadlinks.Rows[row].Cells[dggeschw].Value = Math.Round(bps / 1000, 2) + " Mbit/s";
+                        downloadlinks.Rows[row].Cells[dggeschw].Value = Math.Round(kbps / 1000, 2) + " Mbit/s";
                     }
-                    downloadlinks.Rows[row].Cells[dgstatus].Value = "Download - " + e.ProgressPercentage + "% -  Verbleibend: " + CalculateSateliteTime(sek);
+                    downloadlinks.Rows[row].Cells[dgstatus].Value = "Download - " + e.ProgressPercentage + "% -  Verbleibend: " + CalculateRemainingTime(sek);
                     lastbyte[wcs] = received;
                     stopwatch[wcs].Restart();
                 }
@@ -591,9 +590,9 @@ namespace HighLoader
 
         private void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            string[] emtpy = e.UserState.ToString().Split('|');
-            int wcs = int.Parse(emtpy[0]);
-            string linkid = emtpy[1];
+            string[] userstate = e.UserState.ToString().Split('|');
+            int wcs = int.Parse(userstate[0]);
+            string linkid = userstate[1];
             int row = -1;
             for (int i = 0; i < downloadlinks.Rows.Count; i++)
             {
@@ -748,7 +747,7 @@ namespace HighLoader
         /// Seconds are shown as h"S:"m"m:"s"s", or m"m:"s"s" when there are no hours. For example,
         /// 3725 gives "1S:2m:5s" and 125 gives "2m:5s". A negative input gives "∞".
         /// </summary>
-        private string CalculateSateliteTime(double input)
+        private string CalculateRemainingTime(double input)
         {
             long inputlong = Convert.ToInt64(Math.Round(input));
             if (input < 0)
@@ -789,18 +788,18 @@ namespace HighLoader
                 // through deleterow.
                 e.Handled = true; //Delete Taste nicht in Grid schicken
                 int selected = 0;
-                int theone = 0;
+                int selectedindex = 0;
                 foreach (DataGridViewRow item in downloadlinks.SelectedRows)
                 {
-                    theone = item.Index;
+                    selectedindex = item.Index;
                     selected++;
                 }
                 if (selected == 1)
                 {
                     if (MessageBox.Show("Sicher das der folgende Links gelöscht werden soll: \r\n" +
-                                downloadlinks.Rows[theone].Cells[dgname].Value.ToString(), "Löschen bestätigen", MessageBoxButtons.YesNo) == DialogResult.Yes)
+                                downloadlinks.Rows[selectedindex].Cells[dgname].Value.ToString(), "Löschen bestätigen", MessageBoxButtons.YesNo) == DialogResult.Yes)
                     {
-                        deleterow(theone);
+                        deleterow(selectedindex);
                     }
                 }
                 else if (selected > 1)

@@ -194,23 +194,23 @@ namespace HighLoader
                 pfad = Path.Combine(System.Windows.Forms.Application.StartupPath, Datei);
             }
 
-            var endungen = "";
+            var decrypturl = "";
             if (Datei.ToLower().EndsWith(".dlc"))
             {
-                endungen = Properties.Settings.Default.serviceurl + "decrypt/dlc";
+                decrypturl = Properties.Settings.Default.serviceurl + "decrypt/dlc";
             }
             else if (Datei.ToLower().EndsWith(".ccf"))
             {
-                endungen = Properties.Settings.Default.serviceurl + "decrypt/ccf";
+                decrypturl = Properties.Settings.Default.serviceurl + "decrypt/ccf";
             }
             else if (Datei.ToLower().EndsWith(".rsdf"))
             {
-                endungen = Properties.Settings.Default.serviceurl + "decrypt/rsdf";
+                decrypturl = Properties.Settings.Default.serviceurl + "decrypt/rsdf";
             }
 
             // Only .dlc, .ccf and .rsdf set a decrypt URL. A .txt file is read locally, and any
             // other extension returns an empty list.
-            if (endungen.StartsWith(Properties.Settings.Default.serviceurl) == false)
+            if (decrypturl.StartsWith(Properties.Settings.Default.serviceurl) == false)
             {
                 if (Datei.ToLower().EndsWith(".txt"))
                 {
@@ -246,7 +246,7 @@ namespace HighLoader
 
                 try
                 {
-                    var req = (HttpWebRequest)WebRequest.Create(endungen);
+                    var req = (HttpWebRequest)WebRequest.Create(decrypturl);
                     HttpWebResponse resp = null;
 
                     req.Referer = Properties.Settings.Default.serviceurl + "decrypt/";
