@@ -152,7 +152,7 @@ namespace HighLoader
 
         private void checkVersion(object sender, DownloadStringCompletedEventArgs e)
         {
-            if (e.Error == null && int.TryParse(e.Result.ToString(), out int received_ver) && received_ver > ver)
+            if (e.Error == null && int.TryParse(e.Result, out int received_ver) && received_ver > ver)
             {
                 if (MessageBox.Show("Es ist eine neue Version vorhanden.\r\nAktuell: " + string.Format(new CultureInfo("en-GB"), "{0:0.0}", (double)ver / 10)
                     + " Verfügbar: " + string.Format(new CultureInfo("en-GB"), "{0:0.0}", (double)received_ver / 10) + "\r\nHerunterladen?", "Neue Version vorhanden", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
@@ -209,8 +209,7 @@ namespace HighLoader
             OpenFileDialog openFileDialog = new OpenFileDialog();
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                List<string> container_links = new List<string>();
-                container_links = hw.Container_Links(openFileDialog.FileName);
+                List<string> container_links = hw.Container_Links(openFileDialog.FileName);
                 foreach (string container in container_links)
                 {
                     Addlink(container);
@@ -484,7 +483,7 @@ namespace HighLoader
                     }
                     // The slot is stored in the dl_id column so that deleterow and resetrow can
                     // cancel this exact WebClient.
-                    downloadlinks.Rows[i].Cells[6].Value = wcs;
+                    downloadlinks.Rows[i].Cells[dgdl_id].Value = wcs;
                     WebClient wc = new WebClient();
                     wc.Headers.Add("user-agent", "jdownloader");
                     wc.DownloadProgressChanged += client_DownloadProgressChanged;
@@ -522,8 +521,7 @@ namespace HighLoader
         }
         private void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            double received = double.Parse(e.BytesReceived.ToString());
-            double total = double.Parse(e.TotalBytesToReceive.ToString());
+            double received = e.BytesReceived;
             string[] userstate = e.UserState.ToString().Split('|');
             int wcs = int.Parse(userstate[0]);
             string linkid = userstate[1];
@@ -608,7 +606,7 @@ namespace HighLoader
                 downloadlinks.Rows[row].Cells[dginnermessage].Value = null;
                 // A cancelled download becomes "Abgebrochen", which startdownload treats as ready
                 // to start again.
-                if (e.Cancelled == true)
+                if (e.Cancelled)
                 {
                     //wurde jemals der cancel button gedrückt?
                     downloadlinks.Rows[row].Cells[dgstatus].Value = "Abgebrochen";
@@ -730,8 +728,7 @@ namespace HighLoader
             double traffic = 0;
             foreach (double entry in bandbreite)
             {
-                double bps = (double)entry;
-                traffic += bps;
+                traffic += entry;
             }
             if (traffic < 1100)
             {
@@ -758,11 +755,11 @@ namespace HighLoader
             long m = 0;
             long h = 0;
 
-            h = inputlong / (1 * (1 * totalSecondsAnHour));
-            inputlong -= h * (1 * (1 * totalSecondsAnHour));
-            m = inputlong / (1 * (1 * totalSecondsAMinute));
-            inputlong -= m * (1 * (1 * totalSecondsAMinute));
-            s = inputlong / (1 * (1 * 1));
+            h = inputlong / totalSecondsAnHour;
+            inputlong -= h * totalSecondsAnHour;
+            m = inputlong / totalSecondsAMinute;
+            inputlong -= m * totalSecondsAMinute;
+            s = inputlong;
             if (h == 0)
             {
                 return m + "m:" + s + "s";
@@ -848,7 +845,7 @@ namespace HighLoader
                 int selected_wcs = int.Parse(downloadlinks.Rows[index].Cells[dgdl_id].Value.ToString());
                 stopdownload(selected_wcs);
             }
-            downloadlinks.Rows[index].Cells[2].Value = "Analysiere";
+            downloadlinks.Rows[index].Cells[dgstatus].Value = "Analysiere";
             hw.addLink(link);
             if (!generatelinks.IsBusy)
             {
@@ -1078,7 +1075,7 @@ namespace HighLoader
         {
             // Only the name column opens the file, and only if the name stays inside the download
             // folder.
-            if (e.ColumnIndex == 0)
+            if (e.ColumnIndex == dgname)
             {
                 try
                 {
