@@ -453,7 +453,7 @@ namespace HighLoader
 
             }
         }
-        private void startdownload(string link, string dgCache)
+        private void startdownload(string link, string cache)
         {
             for (int i = 0; i < downloadlinks.Rows.Count; i++)
             {
