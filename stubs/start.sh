@@ -20,6 +20,6 @@ mono stubs/linkservice/bin/Debug/net48/linkservice.exe --port "$port" --user dem
 trap 'kill $!' EXIT
 cp -r src/bin/Debug/net48 "$dir/program"
 sed -i "s#<value>https://[^<]*/VERSION</value>#<value>http://127.0.0.1:$port/VERSION</value>#; s#<value>https://[^<]*/</value>#<value>http://127.0.0.1:$port/</value>#" "$dir/program/HighLoader.exe.config"
-mkdir -p "$HOME/Downloads"  # the program's default download folder
+mkdir -p "$HOME/Downloads" "$HOME/Desktop"  # the default download folder; Mono's file dialog falls back to the desktop
 echo "Dateien, paket.dlc und liste.txt in $dir"
 MONO_IOMAP=all mono "$dir/program/HighLoader.exe"

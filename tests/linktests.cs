@@ -48,6 +48,8 @@ namespace HighLoader.Tests
     
         static void container(frm_main main, string file)
         {
+            // Mono's file dialog refuses Open while the folder it starts in (the last one, else the desktop) is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             ui.on<Form>(dialog =>
             {
                 dialog.Controls.OfType<ComboBox>().First(box => box.DropDownStyle != ComboBoxStyle.DropDownList).Text = file;
